@@ -205,6 +205,19 @@ public class Utils : MonoBehaviour {
 
 
     /// <summary>
+    /// Ends the current job: its trailer is unhitched if hitched and removed with the park spot,
+    /// and the saved job is cleared.
+    /// </summary>
+    public static void EndJob(GameObject trailer)
+    {
+        GameObject truck = GameObject.FindWithTag("Truck");
+        if (trailer && truck.GetComponent<CharacterJoint>().connectedBody == trailer.GetComponent<Rigidbody>()) { DisConnectTrailer(truck, trailer); }
+        if (trailer) { Destroy(trailer); }
+        if (GameObject.Find("ParkSpot")) { Destroy(GameObject.Find("ParkSpot")); }
+        PlayerPrefs.SetString("CurrentJob", string.Empty);
+    }
+
+    /// <summary>
     /// Replaces the previous map with mapName and places the truck at the start point nearest its
     /// last saved position. Passing any value for setNewPos leaves an existing truck where it is.
     /// </summary>
