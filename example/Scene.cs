@@ -21,20 +21,20 @@ public static class Scene {
 			return g;
 		}));
 		Resources.Add("Maps/MegaMap", new Prefab(() => Map("MegaMap",
-			[("1", 0, 0, 0, "MegaMap"), ("2", 8, 200, 0, "MegaMap")],
+			[("1", 0, 0, 0, "MegaMap"), ("2", 8, 200, 0, "MegaMap"), ("3", -8, 50, 0, "MegaMap")],
 			[("1", 0, -14, 0, "Container", 1, 5000, "MegaMap", "Harbor", "Dock"), ("2", 8, 186, 0, "Tanker", 2, 2000, "MegaMap", "MegaMap", "Lot")],
 			[("Lot", 8, 240)],
 			[("RoadToHarbor", 0, 20, 280, [("MegaMap", "Harbor", true)]), ("RoadToLot", 8, 186, 240, [("MegaMap", "MegaMap", true), ("Harbor", "MegaMap", false)])],
 			m => {
-				Sph(Obj("GasStation", m, 0, 40), 4).AddComponent<GasStation>().isGasStation = true;
-				Sph(Obj("RepairStation", m, 0, 80), 4).AddComponent<GasStation>().isGasStation = false;
+				Sph(Obj("GasStation", m, -8, 40), 4).AddComponent<GasStation>().isGasStation = true;
+				Sph(Obj("RepairStation", m, -8, 70), 4).AddComponent<GasStation>().isGasStation = false;
 				Exit(m, "ExitToHarbor", 300, "MegaMap", "Harbor");
 			})));
 		Resources.Add("Maps/Harbor", new Prefab(() => Map("Harbor",
-			[("1", 0, 310, 0, "MegaMap"), ("2", 8, 436, 180, "Harbor")],
-			[("1", 8, 450, 180, "Container", 3, 4000, "Harbor", "MegaMap", "Lot")],
+			[("1", 0, 310, 0, "MegaMap"), ("2", 8, 636, 180, "Harbor")],
+			[("1", 8, 650, 180, "Container", 3, 4000, "Harbor", "MegaMap", "Lot")],
 			[("Dock", 0, 400)],
-			[("RoadToDock", 0, 310, 400, [("MegaMap", "Harbor", true)]), ("RoadToExit", 8, 280, 450, [("Harbor", "MegaMap", false)])],
+			[("RoadToDock", 0, 310, 400, [("MegaMap", "Harbor", true)]), ("RoadToExit", 8, 280, 650, [("Harbor", "MegaMap", false)])],
 			m => {
 				Sph(Obj("Wall", m, 0, 700), 3, false);
 				Exit(m, "ExitToMegaMap", 270, "Harbor", "MegaMap");

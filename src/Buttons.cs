@@ -250,7 +250,7 @@ public Sprite navArrowRight;
 								}
 
 								//hide other jobs waypoint
-								foreach (Transform child in GameObject.Find("MapMegaMap").transform){			
+								foreach (Transform child in cMapObject.transform){			
 									if (child.tag == "Trailer") {										
 										child.transform.FindChild("Icon").gameObject.SetActive(false);
 									}
@@ -331,6 +331,19 @@ public Sprite navArrowRight;
 						GameObject.Find("MainCamera").GetComponent<InitGame>().isNavClosed=navClosed;
 						PlayerPrefs.SetString("navClosed",navClosed.ToString());
 					
+					} else if (Button == "pause") {
+						GameObject.Find ("UI").transform.FindChild ("Pause").gameObject.SetActive (true);
+						Time.timeScale = 0;
+
+					} else if (Button == "resume") {
+						GameObject.Find ("UI").transform.FindChild ("Pause").gameObject.SetActive (false);
+						Time.timeScale = 1;
+
+					} else if (Button == "cancelJob") {
+						// The job's trailer is found by its name, if it is on this map.
+						string job = PlayerPrefs.GetString ("CurrentJob", string.Empty).Split ('|') [0];
+						Utils.EndJob (GameObject.Find (job + "(Current)"));
+						Click ("resume");
 					}
 				}
 	}

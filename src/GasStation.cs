@@ -13,12 +13,17 @@ public class GasStation : MonoBehaviour {
 	}
     void OnTriggerStay(Collider c)
     {
-		// timeout is never cleared here, so the offer opens only once for each station instance.
+		// timeout holds the offer back until the truck's hitch leaves the station.
 		if(c.name == "TrailerConnect" && !timeout){
 			timeout = true;
 			StartCoroutine("showMenu");
 		}
     }
+	void OnTriggerExit(Collider c)
+	{
+		if(c.name == "TrailerConnect")
+			timeout = false;
+	}
 	public IEnumerator showMenu(){
 		yield return new WaitForSeconds(2f);
         if (isGasStation)

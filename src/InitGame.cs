@@ -27,8 +27,8 @@ public bool isNavClosed=false;
 		currentMapName = PlayerPrefs.GetString("CurrentMap", "MegaMap");	
 		Utils.LoadMap(currentMapName,null);		
 
-		// Only children of "MapMegaMap" are collected as trailers, whatever map name was loaded.
-		foreach(Transform child in GameObject.Find("MapMegaMap").transform){			
+		// The trailers are the children of the loaded map; LoadMap saves its name as CurrentMap.
+		foreach(Transform child in GameObject.Find("Map" + PlayerPrefs.GetString("CurrentMap")).transform){			
 			if (child.tag == "Trailer") {
 				trailers.Add(child.gameObject);
 			}
@@ -187,10 +187,11 @@ public bool isNavClosed=false;
 	void Update(){
 
 		// Waypoints of trailers that are not the current job are shown only while the joint holds
-		// the tow point, and only within 300 units of the truck.
+		// the tow point, and only within 300 units of the truck. The trailers are looked up each
+		// frame, since a map loaded in play replaces those collected in Awake.
 		if (truck.GetComponent<CharacterJoint> ().connectedBody.name == "tow_ConnectionPoint") {
 				
-			foreach (GameObject t in trailers) {
+			foreach (GameObject t in GameObject.FindGameObjectsWithTag("Trailer")) {
 				GameObject wp=(t.transform.FindChild("Waypoint")).gameObject;
 				if(t.GetComponent<Job>().IsCurrent==false){					
 					if(Vector3.Distance(truck.transform.position, wp.transform.position)<300){
@@ -217,8 +218,7 @@ public bool isNavClosed=false;
 			navCam.rotation = Quaternion.Euler (90, truck.transform.rotation.eulerAngles.y, 0);
 		}
 
-		// The rescue prompt is raised once per scene load; isRescueShowing is never reset here, so
-		// refuelling does not re-arm it.
+		// The rescue prompt is raised once each time the tank runs dry; fuel in the tank re-arms it.
 		if (ft.currentFuel == 0) {
 			fuelSlider.value=0;
 			if(!isRescueShowing){
@@ -227,6 +227,7 @@ public bool isNavClosed=false;
 			}
 
 		}else{
+			isRescueShowing=false;
 			float f = ft.currentFuel/ft.tankCapacity;			
 			// Shown fill is floored at 6% so a nearly empty tank stays visible; e.g. 3 of 100
 			// litres still draws 0.06. An empty tank is handled above and draws 0.

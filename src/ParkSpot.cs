@@ -15,7 +15,7 @@ public class ParkSpot : MonoBehaviour {
 		PlayerPrefs.SetFloat ("Money", PlayerPrefs.GetFloat ("Money", 10000) + job.JobValue);
 		Utils.EndJob (c.gameObject);
 
-		GameObject.Find ("UI/Controls").SetActive (false);
+		GameObject.Find ("UI").transform.FindChild ("Controls").gameObject.SetActive (false);
 		GameObject.FindWithTag ("Truck").transform.FindChild ("DashBoard").gameObject.SetActive (false);
 		Transform completed = GameObject.Find ("UI").transform.FindChild ("Park/Completed");
 		completed.gameObject.SetActive (true);

@@ -53,10 +53,9 @@ namespace UnityEngine {
 		static bool Moving(Rigidbody rb) => rb != null && !rb.isKinematic;
 
 		internal static void Step(float dt) {
-			foreach (Rigidbody rb in Active<Rigidbody>().Where(Moving)) rb.transform.position += rb.velocity * dt;
-
 			List<CharacterJoint> joints = Active<CharacterJoint>().Where(j => j.connectedBody && j.connectedBody.gameObject.activeInHierarchy
 				&& j.connectedBody.transform.root != j.transform.root).ToList();
+			foreach (Rigidbody rb in Active<Rigidbody>().Where(Moving).Except(joints.Select(j => j.connectedBody))) rb.transform.position += rb.velocity * dt;
 			foreach (CharacterJoint j in joints) {
 				Transform towed = j.connectedBody.transform;
 				Vector3 hitch = j.transform.TransformPoint(j.anchor), before = towed.position, pull = hitch - before;
