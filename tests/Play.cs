@@ -1,19 +1,31 @@
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts the game through the example with the given saved values, as a player's phone would.</summary>
+/// <summary>Starts the game through the example with saved values ("key=value"), as the phone would, and plays it.</summary>
 static class Play {
-	public static void Start(Dictionary<string, string> prefs = null, bool android = true) {
+	public static void Start(params string[] prefs) {
 		string file = Path.GetTempFileName();
-		File.WriteAllLines(file, prefs == null ? new string[0] : System.Linq.Enumerable.Select(prefs, p => p.Key + "=" + p.Value));
-		Game.Start(android, file);
+		File.WriteAllLines(file, prefs);
+		Game.Start(!prefs.Contains("--desktop"), file);
 	}
 
-	public static string Do(params string[] commands) => string.Concat(System.Linq.Enumerable.Select(commands, Game.Do));
+	public static string Do(params string[] commands) => string.Concat(commands.Select(Game.Do));
 
-	public static Transform Find(string path) => GameObject.Find(path)?.transform;
+	/// <summary>Gas for the given seconds, then the brake until the truck stands.</summary>
+	public static string Drive(float seconds) => Do("press gas", "wait " + seconds, "release gas", "press break", "wait 1.5", "release break");
+
+	/// <summary>A component on the object at PATH, inactive ones too, as inspect finds them.</summary>
+	public static T Get<T>(string path) {
+		string[] parts = path.Split('/', 2);
+		Transform t = GameObject.Find(parts[0]).transform;
+		return (parts.Length > 1 ? t.Find(parts[1]) : t).GetComponent<T>();
+	}
+
+	public static Vector3 Truck => GameObject.FindWithTag("Truck").transform.position;
+
+	public static bool Shown(string path) => GameObject.Find(path) != null;
 }
