@@ -33,8 +33,8 @@ public static class Game {
 		Frame();
 	}
 
-	static void Frame() {
-		Engine.Frame(FrameTime);
+	static void Frame(Action input = null) {
+		Engine.Frame(FrameTime, input);
 		Input.touches = Input.touches.Where(t => t.phase != TouchPhase.Ended)
 			.Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToArray();
 	}
@@ -54,22 +54,8 @@ public static class Game {
 		if (c.Length == 0) return;
 		string arg = c.Length > 1 ? c[1] : "";
 		float Number(int i) => float.Parse(c[i], CultureInfo.InvariantCulture);
-		switch (c[0]) {
-			case "click":
-			case "press":
-				Handler h = UnityEngine.Object.FindObjectsOfType<Handler>().FirstOrDefault(x => x.Name == arg);
-				if (h == null) Console.WriteLine("no button \"" + arg + "\" on the screen");
-				else if (h.GetComponent<Button>() is Button b && !b.interactable) Console.WriteLine(arg + " is not interactable");
-				else { if (c[0] == "press") pressed[arg] = h; h.Down?.Invoke(); }
-				break;
-			case "release":
-				if (pressed.Remove(arg, out Handler p)) p.Up?.Invoke();
-				break;
-			case "tap":
-				GameObject target = GameObject.Find(arg);
-				if (target == null) Console.WriteLine("nothing at " + arg + " on the screen");
-				else target.SendMessage("OnClick");
-				break;
+		if (c[0] == "click" || c[0] == "press" || c[0] == "release" || c[0] == "tap") Frame(() => Event(c[0], arg));
+		else switch (c[0]) {
 			case "touch":
 				TouchPhase phase = Input.touches.Length > 0 ? TouchPhase.Moved : TouchPhase.Began;
 				Input.touches = new[] { new Touch { fingerId = 0, position = new Vector2(Number(1), Number(2)), phase = phase } };
@@ -95,6 +81,22 @@ public static class Game {
 				break;
 			case "quit": Engine.Quit(); Console.WriteLine("saved, bye"); break;
 			default: Console.WriteLine("unknown command: " + c[0]); break;
+		}
+	}
+
+	/// <summary>A UI event, handled within a frame as Unity's event system does.</summary>
+	static void Event(string kind, string arg) {
+		if (kind == "release") {
+			if (pressed.Remove(arg, out Handler p)) p.Up?.Invoke();
+		} else if (kind == "tap") {
+			GameObject target = GameObject.Find(arg);
+			if (target == null) Console.WriteLine("nothing at " + arg + " on the screen");
+			else target.SendMessage("OnClick");
+		} else {
+			Handler h = UnityEngine.Object.FindObjectsOfType<Handler>().FirstOrDefault(x => x.Name == arg);
+			if (h == null) Console.WriteLine("no button \"" + arg + "\" on the screen");
+			else if (h.GetComponent<Button>() is Button b && !b.interactable) Console.WriteLine(arg + " is not interactable");
+			else { if (kind == "press") pressed[arg] = h; h.Down?.Invoke(); }
 		}
 	}
 
