@@ -28,10 +28,15 @@ public class StartTests {
 	}
 
 	[Fact]
-	public void GameSavedOnHarborStartsThere() {
-		Play.Start("CurrentMap=Harbor", "LastPosition=0:0:320:0:0:0");
+	public void GameSavedOnHarborStartsThereAndItsJobCanBeTaken() {
+		Play.Start("CurrentMap=Harbor", "LastPosition=8:0:630:0:180:0");
 		Assert.True(Play.Shown("MapHarbor"));
-		Assert.Equal(new Vector3(0, 0, 310).ToString(), Play.Truck.ToString());
+		Assert.Equal(new Vector3(8, 0, 636).ToString(), Play.Truck.ToString());
+		Play.Do("click gearAuto");
+		Play.Drive(2);
+		Play.Do("click trailer");
+		Assert.Contains("CurrentJob=Container|3|MegaMap|4000|Harbor|Lot", Play.Do("prefs"));
+		Assert.True(Play.Shown("MapHarbor/Nav/RoadToExit"));
 		Assert.Empty(Engine.Errors);
 	}
 
