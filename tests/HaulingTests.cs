@@ -61,8 +61,8 @@ public class HaulingTests {
 		Assert.Matches("LastTrailerPosition=8(\\.0*[0-9]*)?:0:200", Play.Do("prefs"));
 		Assert.Equal(11, Play.Get<CarCameras>("MainCamera").distance);
 		Assert.False(Play.Shown("UI/Header/GasAndDamage/TrailerHealth"));
-		Play.Drive(2);
-		Assert.Equal(new Vector3(8, 0, 200).ToString(), GameObject.Find("Container(Current)").transform.position.ToString());
+		Play.Do("wait 0.1", "click trailer");
+		Assert.Contains("connectedBody=Container(Current)", Play.Do("inspect Iveco"));
 	}
 
 	[Fact]

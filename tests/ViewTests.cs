@@ -63,6 +63,7 @@ public class ViewTests {
 		Assert.False(Play.Get<Light>("InGame/SkyDome/Light").enabled);
 		Assert.Contains("Controls/Gas: alpha 0.1 [gas]", Play.Do("screen"));
 		Assert.Equal(LightShadows.None, Play.Get<Light>("InGame/SkyDome/Light").shadows);
+		Assert.InRange(Play.Get<MeshRenderer>("Iveco/Chassis").material.GetFloat("_Reflection"), 0.07f, 0.075f);
 	}
 
 	[Fact]
