@@ -35,13 +35,13 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float timeScale = 1, deltaTime, unscaledDeltaTime, time;
+		public static float timeScale = 1, deltaTime, time;
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount;
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape, Return, Space, Menu }
+	public enum KeyCode { None, Escape }
 
 	public struct Touch {
 		public int fingerId;
@@ -60,10 +60,10 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width = 1280, height = 720;
+		public static int height = 720;
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsPlayer, OSXPlayer }
+	public enum RuntimePlatform { Android, LinuxPlayer }
 
 	public static class Application {
 		public static RuntimePlatform platform = RuntimePlatform.Android;
