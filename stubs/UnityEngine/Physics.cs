@@ -40,7 +40,7 @@ namespace UnityEngine {
 
 		internal static void Reset() { touching.Clear(); contacts.Clear(); }
 
-		static List<T> Active<T>() where T : Component => Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
+		static List<T> Active<T>() where T : Component => Object.FindObjectsOfType<T>().ToList();
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) =>
 			Active<SphereCollider>().Where(c => Vector3.Distance(c.worldCenter, position) < c.radius + radius).ToArray();
