@@ -40,6 +40,7 @@ public class DrivingTests {
 		Play.Do("click gearAuto", "wait 0.5");
 		Assert.Equal("gearReverse", Play.Get<Image>("UI/Controls/GearAuto").overrideSprite.name);
 		Assert.True(Play.Get<AudioSource>("Iveco/ReverseSound").isPlaying);
+		Assert.Equal("reverseGear", Play.Get<AudioSource>("Iveco/ReverseSound").clip.name);
 		Assert.True(Play.Shown("Iveco/Lights/Reverse"));
 		Assert.Equal(180, Play.Get<CarCameras>("MainCamera").x);
 		Assert.Equal(0, Play.Get<Drivetrain>("Iveco").gear);
