@@ -14,7 +14,6 @@ public bool isNavClosed=false;
 	GameObject truck;
 
 	string currentMapName = string.Empty;		
-	List<GameObject> trailers = new List<GameObject>();
 	GameObject currentTrailer;
 	Transform navCam;
 	FuelTank ft;
@@ -26,13 +25,6 @@ public bool isNavClosed=false;
 
 		currentMapName = PlayerPrefs.GetString("CurrentMap", "MegaMap");	
 		Utils.LoadMap(currentMapName,null);		
-
-		// The trailers are the children of the loaded map; LoadMap saves its name as CurrentMap.
-		foreach(Transform child in GameObject.Find("Map" + PlayerPrefs.GetString("CurrentMap")).transform){			
-			if (child.tag == "Trailer") {
-				trailers.Add(child.gameObject);
-			}
-		}
 
 		truck = GameObject.FindWithTag ("Truck");
 
@@ -188,7 +180,7 @@ public bool isNavClosed=false;
 
 		// Waypoints of trailers that are not the current job are shown only while the joint holds
 		// the tow point, and only within 300 units of the truck. The trailers are looked up each
-		// frame, since a map loaded in play replaces those collected in Awake.
+		// frame, since a map loaded in play replaces them.
 		if (truck.GetComponent<CharacterJoint> ().connectedBody.name == "tow_ConnectionPoint") {
 				
 			foreach (GameObject t in GameObject.FindGameObjectsWithTag("Trailer")) {

@@ -213,7 +213,8 @@ public class Utils : MonoBehaviour {
         GameObject truck = GameObject.FindWithTag("Truck");
         if (trailer && truck.GetComponent<CharacterJoint>().connectedBody == trailer.GetComponent<Rigidbody>()) { DisConnectTrailer(truck, trailer); }
         if (trailer) { Destroy(trailer); }
-        if (GameObject.Find("ParkSpot")) { Destroy(GameObject.Find("ParkSpot")); }
+        GameObject parkSpot = GameObject.Find("ParkSpot");
+        if (parkSpot) { Destroy(parkSpot); }
         PlayerPrefs.SetString("CurrentJob", string.Empty);
     }
 
