@@ -120,11 +120,16 @@ public static class Game {
 		}
 	}
 
-	/// <summary>An object's place, heading, active state and its components' public values.</summary>
-	static void Inspect(string path) {
+	/// <summary>The object at PATH: its first part found in the scene, the rest below it, inactive ones too.</summary>
+	public static Transform At(string path) {
 		string[] parts = path.Split('/', 2);
 		Transform t = GameObject.Find(parts[0])?.transform;
-		if (t != null && parts.Length > 1) t = t.Find(parts[1]);
+		return t != null && parts.Length > 1 ? t.Find(parts[1]) : t;
+	}
+
+	/// <summary>An object's place, heading, active state and its components' public values.</summary>
+	static void Inspect(string path) {
+		Transform t = At(path);
 		if (t == null) { Console.WriteLine("nothing at " + path); return; }
 		Console.WriteLine(path + ": " + (t.gameObject.activeInHierarchy ? "active" : "inactive") + ", tag " + t.gameObject.tag
 			+ ", position " + t.position + ", heading " + Math.Round(t.eulerAngles.y, 1));

@@ -121,8 +121,7 @@ public static class Scene {
 		Obj("Light", hl).AddComponent<Light>();
 		Obj("Lens", hl);
 		Off(Obj("Lights/Reverse", t)); Off(Obj("Lights/Brake", t));
-		var rs = Obj("ReverseSound", t); rs.AddComponent<AudioSource>();
-		rs.AddComponent<SoundManager>().reverseGear = new AudioClip { name = "reverseGear" };
+		Obj("ReverseSound", t).AddComponent<SoundManager>().reverseGear = new AudioClip { name = "reverseGear" };
 		Obj("Chassis", t).AddComponent<MeshRenderer>().material = Iveco;
 		return g;
 	}

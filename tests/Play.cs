@@ -19,11 +19,7 @@ static class Play {
 	public static string Drive(float seconds) => Do("press gas", "wait " + seconds, "release gas", "press break", "wait 1.5", "release break");
 
 	/// <summary>A component on the object at PATH, inactive ones too, as inspect finds them.</summary>
-	public static T Get<T>(string path) {
-		string[] parts = path.Split('/', 2);
-		Transform t = GameObject.Find(parts[0]).transform;
-		return (parts.Length > 1 ? t.Find(parts[1]) : t).GetComponent<T>();
-	}
+	public static T Get<T>(string path) => Game.At(path).GetComponent<T>();
 
 	public static Vector3 Truck => GameObject.FindWithTag("Truck").transform.position;
 
