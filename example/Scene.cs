@@ -186,7 +186,7 @@ public static class Scene {
 		var sky = Off(Obj("SkyDome", ig));
 		var dn = sky.AddComponent<DayNight>();
 		dn.hoursPerDay = 24; dn.dayCycleLength = 1440; dn.dawnTimeOffset = 3; dn.currentCycleTime = 500;
-		dn.currentPhase = DayNight.DayPhase.Day; dn.day = Day; dn.night = Night;
+		dn.day = Day; dn.night = Night;
 		dn.light = Obj("Light", sky.transform).AddComponent<Light>();
 		Obj("NavCam", ig).AddComponent<Camera>();
 		var msg = Obj("MessageManager", ig).AddComponent<Message>();

@@ -134,7 +134,7 @@ public class DayNight : MonoBehaviour {
 			SetDusk();
 		}else if(currentCycleTime > dayTime && currentPhase == DayPhase.Dawn){
 			SetDay();
-		}else if(currentCycleTime > dawnTime && currentCycleTime < dayTime && currentPhase == DayPhase.Night){
+		}else if(currentCycleTime > dawnTime && currentCycleTime < nightTime && currentPhase == DayPhase.Night){
 			SetDawn();
 		}
 		

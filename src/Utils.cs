@@ -14,7 +14,7 @@ public class Utils : MonoBehaviour {
 		// Any parse failure, short colour string or missing material is swallowed and the truck
 		// keeps its current tint.
 		try {
-	        String[] ColorT = PlayerPrefs.GetString(Truck + "Color","0.86:0:0").Split(':');
+	        String[] ColorT = PlayerPrefs.GetString(Truck + "Color",0.86f + ":0:0").Split(':');
             float r = float.Parse(ColorT[0]);
             float g = float.Parse(ColorT[1]);
             float b = float.Parse(ColorT[2]);
@@ -301,6 +301,7 @@ public class Utils : MonoBehaviour {
             Transform StartPos = Spws.transform.FindChild("1");
             pos = StartPos.position;
             rot = StartPos.rotation;
+            from1 = StartPos.GetComponent<StartPoint>();
         }
 
 
@@ -378,7 +379,7 @@ public class Utils : MonoBehaviour {
             if (map.transform.FindChild("Nav"))
             {
                 // When the map is loaded without a "from" map, the route origin comes from the
-                // chosen start point, so from1 must have been found by then.
+                // chosen start point, or start point "1" when there is no saved position.
                 string NavFrom = (from == null ? from1.From : from);
                 foreach (Transform nav in map.transform.FindChild("Nav").transform) {
                     RoadNavigation NavSc = nav.gameObject.GetComponent<RoadNavigation>();
@@ -499,13 +500,14 @@ public class Utils : MonoBehaviour {
 
             Vector3 position = new Vector3(float.Parse(trailerPos2[0]), float.Parse(trailerPos2[1]), float.Parse(trailerPos2[2]));
             //Shift the trailer away from overlapping objects
-            int countObj = Physics.OverlapSphere(position, 10f).Length;
+            int countObj = Array.FindAll(Physics.OverlapSphere(position, 10f), c => c.attachedRigidbody != null).Length;
             int lastRepositionScale = 1;
-            // Steps the trailer along +z by 3 units until nothing lies within 10 units. It tries
+            // Steps the trailer along +z by 3 units until no body (a collider with a rigidbody,
+            // such as the truck or a trailer) lies within 10 units; the ground is not counted. It tries
             // z+3 to z+42 and stops after 14 tries even if the spot is still blocked.
             while (countObj != 0) {
                 position = new Vector3(float.Parse(trailerPos2[0]), float.Parse(trailerPos2[1]), float.Parse(trailerPos2[2]) + (lastRepositionScale * 3));
-                countObj = Physics.OverlapSphere(position, 10f).Length;
+                countObj = Array.FindAll(Physics.OverlapSphere(position, 10f), c => c.attachedRigidbody != null).Length;
                 lastRepositionScale += 1;
                 if (lastRepositionScale >= 15) { countObj = 0; }
             }

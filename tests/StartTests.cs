@@ -25,6 +25,11 @@ public class StartTests {
 		Assert.Equal(80, GameObject.Find("MainCamera").GetComponent<Camera>().fieldOfView);
 		Assert.False(Play.Shown("InGame/NavCam"));
 		Assert.Empty(Engine.Errors);
+
+		Play.Start("CurrentJob=Container|1|Harbor|5000|MegaMap|Dock");
+		Assert.True(Play.Shown("MapMegaMap/Nav/RoadToHarbor"));
+		Assert.Equal(1, Time.timeScale);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -64,6 +69,9 @@ public class StartTests {
 
 		Play.Start(job, "LastPosition=0:0:0:0:0:0", "TrailerMap=MegaMap", "LastTrailerPosition=0:0:-3:0:0:0");
 		Assert.Equal(new Vector3(0, 0, 15).ToString(), GameObject.Find("Tanker(Current)").transform.position.ToString());
+
+		Play.Start(job, "LastPosition=0:0:0:0:0:0", "TrailerMap=MegaMap", "LastTrailerPosition=-8:0:48:0:0:0");
+		Assert.Equal(new Vector3(-8, 0, 48).ToString(), GameObject.Find("Tanker(Current)").transform.position.ToString());
 
 		Play.Start(job, "LastPosition=0:0:0:0:0:0", "TrailerMap=Harbor", "LastTrailerPosition=0:0:400:0:0:0");
 		Assert.Null(GameObject.Find("Tanker(Current)"));

@@ -56,6 +56,8 @@ public class ViewTests {
 		Play.Start("Shadows=true");
 		DayNight sky = Play.Get<DayNight>("InGame/SkyDome");
 		Assert.Equal(13, sky.worldTimeHour);
+		Play.Do("wait 0.1");
+		Assert.Equal(DayNight.DayPhase.Day, sky.currentPhase);
 		Assert.Equal(LightShadows.Hard, Play.Get<Light>("InGame/SkyDome/Light").shadows);
 		Play.Start("Time=899.9");
 		Play.Do("wait 0.5");

@@ -7,6 +7,7 @@ namespace UnityEngine {
 
 	public class Collider : Component {
 		public bool isTrigger;
+		public Rigidbody attachedRigidbody => Physics.Body(this);
 	}
 
 	public class SphereCollider : Collider {
@@ -45,7 +46,7 @@ namespace UnityEngine {
 		public static Collider[] OverlapSphere(Vector3 position, float radius) =>
 			Active<SphereCollider>().Where(c => Vector3.Distance(c.worldCenter, position) < c.radius + radius).ToArray();
 
-		static Rigidbody Body(Component c) {
+		internal static Rigidbody Body(Component c) {
 			for (Transform t = c.transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() is Rigidbody rb) return rb;
 			return null;
 		}
