@@ -60,8 +60,8 @@ public Sprite navArrowRight;
 							
 							// Damage is stored as health from 0 to 1; e.g. a slider at 0.7 costs
 							// (1-0.7)*1000 = 300.
-							int repairmAmount = (int)((1 - s.value) * 1000);						
-							PlayerPrefs.SetFloat ("Money", PlayerPrefs.GetFloat ("Money", 10000) - repairmAmount);
+							int repairAmount = (int)((1 - s.value) * 1000);						
+							PlayerPrefs.SetFloat ("Money", PlayerPrefs.GetFloat ("Money", 10000) - repairAmount);
 							
 							PlayerPrefs.SetFloat ("TruckDamage", 1);
 							s.value = 1;
@@ -204,11 +204,9 @@ public Sprite navArrowRight;
 								GameObject.Find("InGame/MessageManager").GetComponent<Message>().ShowMessage(m,5);
 							
 								//show navs
-								string c=PlayerPrefs.GetString ("CurrentMap");
-								GameObject cMapObject= GameObject.Find("Map"+c);								
+								string currentMap=PlayerPrefs.GetString ("CurrentMap");
+								GameObject cMapObject= GameObject.Find("Map"+currentMap);								
 								if(cMapObject.transform.Find("Nav")){	
-								
-									string currentMap=c;
 									
 									// Every Nav road with an entry from this map to the job's
 									// destination is enabled. The inner break stops after the
@@ -227,11 +225,10 @@ public Sprite navArrowRight;
 														// For roads not flagged ReverseDirection, each arrow
 														// is turned 180 degrees about Y. Repeated accepts on
 														// the same road turn the arrows again.
-														if(nto.ReverseDirection==false && (bool)t.Find("Arrows")){															
-														foreach(Transform tt in t.Find("Arrows").transform){//reverse arrow direction
+														if(nto.ReverseDirection==false && t.Find("Arrows")){															
+														foreach(Transform arrow in t.Find("Arrows").transform){//reverse arrow direction
 
-															Transform ttt=tt;																
-															ttt.rotation= Quaternion.Euler(ttt.rotation.eulerAngles.x,ttt.rotation.eulerAngles.y + 180f,ttt.rotation.eulerAngles.z);
+															arrow.rotation= Quaternion.Euler(arrow.rotation.eulerAngles.x,arrow.rotation.eulerAngles.y + 180f,arrow.rotation.eulerAngles.z);
 															
 														}
 														}																										

@@ -39,10 +39,10 @@ public class GasStation : MonoBehaviour {
         else
         {
             GameObject.Find("UI").transform.FindChild("RepairTruck").gameObject.SetActive(true);
-            UnityEngine.UI.Slider ft = GameObject.Find("UI/Header/GasAndDamage/Health").GetComponent<UnityEngine.UI.Slider>();
+            UnityEngine.UI.Slider health = GameObject.Find("UI/Header/GasAndDamage/Health").GetComponent<UnityEngine.UI.Slider>();
             // Price is $1000 times the missing health fraction, with the slider value running 0 to
             // 1.
-            int cost = (int)((1-ft.value) * 1000);
+            int cost = (int)((1-health.value) * 1000);
             GameObject.Find("UI/RepairTruck/Window/Content/Text").GetComponent<UnityEngine.UI.Text>().text = "Dou you want to repair truck?\n It will cost $" + cost;
         }
 

@@ -256,12 +256,12 @@ public class Utils : MonoBehaviour {
 
 
 
-        GameObject Spws = map.transform.FindChild("Points/StartPoints").gameObject;
+        GameObject startPoints = map.transform.FindChild("Points/StartPoints").gameObject;
         Vector3 pos = new Vector3();
         Quaternion rot = new Quaternion();
 
         //To get the repositioned truck;
-        StartPoint from1 = null;
+        StartPoint startPoint = null;
         bool reposTruck = false;
         String lastPos = PlayerPrefs.GetString("LastPosition", string.Empty);
         if (lastPos != string.Empty)
@@ -274,17 +274,17 @@ public class Utils : MonoBehaviour {
             Vector3? closestPos = null;
             Quaternion ClosestRot = new Quaternion();
 
-            foreach (Transform t in Spws.transform) {
+            foreach (Transform t in startPoints.transform) {
                 float currentDistance = Vector3.Distance(t.position, pos);
                 if (!lastclosestDistance.HasValue) { lastclosestDistance = currentDistance; }
-                // Uses <=, so when distances tie the later child wins; from1 ends up as the chosen
+                // Uses <=, so when distances tie the later child wins; startPoint ends up as the chosen
                 // point's StartPoint.
                 if (lastclosestDistance.HasValue && currentDistance <= lastclosestDistance.Value)
                 {
                     lastclosestDistance = currentDistance;
                     closestPos = t.position;
                     ClosestRot = t.rotation;
-                    from1 = t.gameObject.GetComponent<StartPoint>();
+                    startPoint = t.gameObject.GetComponent<StartPoint>();
                 }
             }
             if (closestPos.HasValue)
@@ -298,10 +298,10 @@ public class Utils : MonoBehaviour {
         if (!reposTruck)
         {
             // With no saved position, the child named "1" is the default spawn.
-            Transform StartPos = Spws.transform.FindChild("1");
+            Transform StartPos = startPoints.transform.FindChild("1");
             pos = StartPos.position;
             rot = StartPos.rotation;
-            from1 = StartPos.GetComponent<StartPoint>();
+            startPoint = StartPos.GetComponent<StartPoint>();
         }
 
 
@@ -380,14 +380,14 @@ public class Utils : MonoBehaviour {
             {
                 // When the map is loaded without a "from" map, the route origin comes from the
                 // chosen start point, or start point "1" when there is no saved position.
-                string NavFrom = (from == null ? from1.From : from);
+                string NavFrom = (from == null ? startPoint.From : from);
                 foreach (Transform nav in map.transform.FindChild("Nav").transform) {
-                    RoadNavigation NavSc = nav.gameObject.GetComponent<RoadNavigation>();
-                    foreach (RoadNavigation.Nav ToStart in NavSc.Navigation)
+                    RoadNavigation navRoad = nav.gameObject.GetComponent<RoadNavigation>();
+                    foreach (RoadNavigation.Nav entry in navRoad.Navigation)
                     {
-                        if (ToStart.From == NavFrom)
+                        if (entry.From == NavFrom)
                         {
-                            foreach (RoadNavigation.NavTo fnav in ToStart.To)
+                            foreach (RoadNavigation.NavTo fnav in entry.To)
                             {
                                 if (fnav.To == delTo)
                                 {
@@ -427,7 +427,7 @@ public class Utils : MonoBehaviour {
                 // Parked job trailers stay kinematic until ConnectTrailer releases them.
                 trailer.GetComponent<Rigidbody>().isKinematic = true;
 
-                trailer.name = jb.Trailer.ToString();
+                trailer.name = jb.Trailer;
                 trailer.transform.SetParent(map.transform);
                 // During an active job the pickup icons are hidden so no second job is offered.
                 if (PlayerPrefs.GetString("CurrentJob", string.Empty) != String.Empty)
@@ -535,7 +535,7 @@ public class Utils : MonoBehaviour {
             if (GameObject.Find(jobDetails[0] + "(Current)")) { Destroy(GameObject.Find(jobDetails[0] + "(Current)")); }         
         }
 
-        //Trun off the trailer icon
+        //Turn off the trailers' price panels
 		foreach (GameObject objTrailer in GameObject.FindGameObjectsWithTag ("Trailer")) {
 			objTrailer.transform.FindChild("Canvas").gameObject.SetActive(false);
 		}
